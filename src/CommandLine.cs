@@ -16,7 +16,7 @@ public class CommandLine
         // The 3000 ms pause lets a program that started this one exit first, so its files are not
         // locked.
         Thread.Sleep(3000);
-        if (args.Length>1)
+        if (args.Length>3)
         {
             logFilePath = args[3];
 
